@@ -21,6 +21,7 @@ namespace WebAuthentication
             panelHeader.Visible = true;
             panelButtons.Visible = false;
             listViewKeys.Visible = false;
+            panelTest.Visible = false;
             _doClose = false;
             // Items[0] is the Exit entry, the only item the designer adds to the tray menu.
             // Reordering the menu changes which item exits.
@@ -264,12 +265,15 @@ namespace WebAuthentication
             panelHeader.Visible = true;
             panelButtons.Visible = false;
             listViewKeys.Visible = false;
+            panelTest.Visible = false;
         }
 
         private void buttonWebKeystore_Click(object sender, EventArgs e)
         {
             panelHeader.Visible = false;
             panelButtons.Visible = true;
+            panelKeystore.Visible = true;
+            panelTest.Visible = false;
             OpenListView();
         }
 
@@ -296,6 +300,9 @@ namespace WebAuthentication
             panelHeader.Visible = false;
             panelButtons.Visible = false;
             listViewKeys.Visible = false;
+            // The keystore panel keeps its height while its list is hidden, so it is hidden too,
+            // or it pushes the test panel out of view.
+            panelKeystore.Visible = false;
             panelTest.Visible = true;
             // Whether the test user exists is read from the stored accounts each time the panel
             // opens, not kept in a field.
