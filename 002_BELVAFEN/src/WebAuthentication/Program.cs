@@ -34,6 +34,12 @@ namespace WebAuthentication
                     key.SetValue(productName, "\"" + typeof(Program).Assembly.Location + "\"");
                 }
             }
+            Run();
+        }
+
+        // Kept out of Main, so that -remove loads none of the assemblies that the window needs.
+        private static void Run()
+        {
             Application.EnableVisualStyles();
             Application.Run(new FormMain());
         }
