@@ -67,6 +67,7 @@ namespace WebAuthentication.Tests
             {
                 Button enroll = Part<Button>(form, "buttonEnroll"), verify = Part<Button>(form, "buttonVerify"), delete = Part<Button>(form, "buttonDelete");
                 Click(form, "buttonPanelTest");
+                Assert.True(Part<Panel>(form, "flowLayoutPanelMain").ClientRectangle.Contains(Part<Panel>(form, "panelTest").Bounds), "the test panel is out of view");
                 Assert.Equal(new[] { true, false, false }, new[] { enroll.Enabled, verify.Enabled, delete.Enabled });
 
                 Click(form, "buttonEnroll");
