@@ -100,7 +100,7 @@ static void Attest(const CommandPacket *cmd, const Account *account, RSA_SignedC
 /* A fresh user key, expiring at newExpireTime when that is given, else at expireTime. */
 static int NewUserKey(Account *account, const char *newExpireTime, const char *expireTime)
 {
-    char expire[TEXT_SIZE];
+    char expire[TEXT_SIZE]; /* expireTime may be the account's own, so it is copied first */
     snprintf(expire, sizeof expire, "%s", newExpireTime != NULL && newExpireTime[0] != '\0' ? newExpireTime : expireTime);
     snprintf(account->userKey.expireTime, TEXT_SIZE, "%s", expire);
     account->userKey.length = USER_KEY_LENGTH;

@@ -11,7 +11,7 @@ namespace WebAuthentication.Tests
     /// </summary>
     public class FormMainTests
     {
-        // The application and user of FormMain's test commands.
+        // The application of FormMain's test commands.
         private const string testServer = "BELVAFEN_Web_Authentication";
 
         public FormMainTests()
