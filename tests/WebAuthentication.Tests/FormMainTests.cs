@@ -29,9 +29,11 @@ namespace WebAuthentication.Tests
 
                 Service.Enroll("status.example", "alice", out _);
                 Click(form, "buttonWebKeystore");
+                Click(form, "buttonPanelTest");
                 Click(form, "buttonStatus");
 
                 Assert.Equal("The KeyVault has one authentication key", Part<Label>(form, "labelAccounts").Text);
+                Assert.False(Part<Panel>(form, "panelTest").Visible, "the test panel stays beside the status");
             });
         }
 
@@ -45,6 +47,7 @@ namespace WebAuthentication.Tests
                 Click(form, "buttonEnroll");
 
                 Click(form, "buttonWebKeystore");
+                Assert.False(Part<Panel>(form, "panelTest").Visible, "the test panel stays beside the keystore");
                 ListView keys = Part<ListView>(form, "listViewKeys");
                 string[][] rows = keys.Items.Cast<ListViewItem>()
                     .Select(item => item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text).ToArray()).ToArray();
