@@ -2,9 +2,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Runtime.CompilerServices;
-using System.Runtime.ConstrainedExecution;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using BELVAFEN.BiometricService.Models;
 
@@ -67,15 +64,14 @@ namespace BELVAFEN.BiometricService.Controllers
 
         public int SearchUser(string applicationID, string origin, string timestamp, byte[] challenge , SignaturePacket commandSignature) 
         {
-            // Also used as the buffer capacity and the length passed to GetNext, so a longer user
-            // ID does not fit in one entry.
-            const int maxList = 64;   //max number of users
+            // The user ID buffer's capacity, passed to GetNext as well, so a longer user ID does
+            // not fit in one entry.
+            const int maxUserIDLength = 64;   //max length of a user ID
 
 
             //check the signature packet and copy all data into the command packet structure for the library API
             //check input values from controller and convert them to the correct input format for the library
-            StringBuilder metadataList = new StringBuilder("", maxList);
-            int alloc = maxList;
+            StringBuilder userID = new StringBuilder("", maxUserIDLength);
             CommandPacket cmd = new CommandPacket();
 
             // Same checks as ConvertInputToCommand but without SetUser, because a search carries
@@ -111,15 +107,15 @@ namespace BELVAFEN.BiometricService.Controllers
 
             //get all the UserIDs
             RSA_SignedCommand userAttestation = new RSA_SignedCommand();
-            List<UserAttestation> users = new List<Models.UserAttestation>();
+            List<UserAttestation> users = new List<UserAttestation>();
 
             // Loops until GetNext returns nonzero, which marks the end of the list; that final
             // code is not reported, so a search with no matches returns 200 with an empty array.
             do
             {
                 res = BELVAFENAuthenticator_Search.GetNext(
-                        metadataList,               //the identifier – an account number                    
-                        alloc,                      //max length of identifier 
+                        userID,                     //the identifier – an account number                    
+                        maxUserIDLength,            //max length of identifier 
                         ref userAttestation         //(optional) to be checked by RP
                 );
 
@@ -128,7 +124,7 @@ namespace BELVAFEN.BiometricService.Controllers
                     UserAttestation userAttestationJson = new UserAttestation();
                     // The same StringBuilder and RSA_SignedCommand are reused on every pass, so
                     // each entry copies their content out immediately before the next call.
-                    userAttestationJson.UserID = metadataList.ToString();
+                    userAttestationJson.UserID = userID.ToString();
                     userAttestation.Export(out byte[] userAttestationBin);
                     userAttestationJson.SetHashData(userAttestationBin);
                     users.Add(userAttestationJson);
