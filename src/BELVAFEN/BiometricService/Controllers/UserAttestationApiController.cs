@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Net;
 using System.Text;
 using Newtonsoft.Json;
@@ -29,7 +28,7 @@ namespace BELVAFEN.BiometricService.Controllers
             int res = GetAllUsersParameters(
                 out string applicationID, out string origin, out string userID, out string timestamp, out byte[] challenge, out SignaturePacket commandSignature, out PublicKeyPacket serverPublicKey);
             if (res != 0)
-                return ReturnStatusError(400);
+                return ReturnStatusError((int)AUTH_STATUS.BAD_REQUEST);
 
 
             switch (GetVerb())
@@ -46,7 +45,7 @@ namespace BELVAFEN.BiometricService.Controllers
 
 
             // Any verb other than POST, GET, PUT or DELETE ends here with 400.
-            return ReturnStatusError(400);
+            return ReturnStatusError((int)AUTH_STATUS.BAD_REQUEST);
         }
 
 
@@ -172,18 +171,18 @@ namespace BELVAFEN.BiometricService.Controllers
 
         private string ConvertNewUserKeyToJson (RSA_PublicKey rsa_userPublicKey, RSA_SignedCommand rsa_userSignature)
         {
-            NewUserKey tmp = new NewUserKey();
+            NewUserKey newUserKey = new NewUserKey();
             // If the key export fails, the reply still carries the signature but no key data or
             // expire time.
             if (rsa_userPublicKey.Export(out byte[] userPublicKeyBin, out string expireTime) == 0)
             {
-                tmp.SetKeyData(userPublicKeyBin);
-                tmp.ExpireTime = expireTime;
+                newUserKey.SetKeyData(userPublicKeyBin);
+                newUserKey.ExpireTime = expireTime;
             }
 
             rsa_userSignature.Export(out byte[] userSignatureBin);
-            tmp.SetHashData(userSignatureBin);
-            return tmp.ToJson();
+            newUserKey.SetHashData(userSignatureBin);
+            return newUserKey.ToJson();
         }
 
 
@@ -322,10 +321,10 @@ namespace BELVAFEN.BiometricService.Controllers
 
 
             //convert the user attestation to the API response
-            userAttestation.Export(out byte[] json_userAttestation);
-            SignaturePacket tmp = new SignaturePacket();
-            tmp.SetHashData(json_userAttestation);
-            string json = tmp.ToJson();
+            userAttestation.Export(out byte[] userAttestationBin);
+            SignaturePacket signaturePacket = new SignaturePacket();
+            signaturePacket.SetHashData(userAttestationBin);
+            string json = signaturePacket.ToJson();
 
             return ReturnStatusOk(200, json);
         }
