@@ -13,7 +13,7 @@ namespace WebAuthentication
         private System.Windows.Forms.Button buttonDeleteAll;
         private System.Windows.Forms.ListView listViewKeys;
         private System.Windows.Forms.NotifyIcon notifyIconTray;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label labelService;
         private System.Windows.Forms.Label labelServiceStatus;
         private System.Windows.Forms.CheckBox checkBoxSelect;
         private System.Windows.Forms.Panel panelKeystore;
@@ -60,7 +60,7 @@ namespace WebAuthentication
             this.flowLayoutPanelMain = new System.Windows.Forms.FlowLayoutPanel();
             this.panelHeader = new System.Windows.Forms.Panel();
             this.labelServiceStatus = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.labelService = new System.Windows.Forms.Label();
             this.labelAccounts = new System.Windows.Forms.Label();
             this.panelButtons = new System.Windows.Forms.Panel();
             this.checkBoxSelect = new System.Windows.Forms.CheckBox();
@@ -157,7 +157,7 @@ namespace WebAuthentication
             // panelHeader
             // 
             this.panelHeader.Controls.Add(this.labelServiceStatus);
-            this.panelHeader.Controls.Add(this.label2);
+            this.panelHeader.Controls.Add(this.labelService);
             this.panelHeader.Controls.Add(this.labelAccounts);
             this.panelHeader.Location = new System.Drawing.Point(4, 4);
             this.panelHeader.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
@@ -175,14 +175,14 @@ namespace WebAuthentication
             this.labelServiceStatus.Text = "...";
             this.labelServiceStatus.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // label2
+            // labelService
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(3, 41);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(116, 16);
-            this.label2.TabIndex = 4;
-            this.label2.Text = "Biometric Service:";
+            this.labelService.AutoSize = true;
+            this.labelService.Location = new System.Drawing.Point(3, 41);
+            this.labelService.Name = "labelService";
+            this.labelService.Size = new System.Drawing.Size(116, 16);
+            this.labelService.TabIndex = 4;
+            this.labelService.Text = "Biometric Service:";
             // 
             // labelAccounts
             //
