@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using System.IO;
 using System.Text;
 using System.Drawing;
 using System.Security.Cryptography;
@@ -23,9 +22,7 @@ namespace WebAuthentication
             listViewKeys.Visible = false;
             panelTest.Visible = false;
             _doClose = false;
-            // Items[0] is the Exit entry, the only item the designer adds to the tray menu.
-            // Reordering the menu changes which item exits.
-            contextMenuStripTray.Items[0].Click += new System.EventHandler(this.menuItemExit_Click);
+            toolStripMenuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
         }
         private void OpenListView()
         {
@@ -403,10 +400,9 @@ namespace WebAuthentication
                 // Every command gets 16 fresh random bytes from the system RNG.
                 rnd.GetBytes(buffer);
             }
-            DateTime dateTime = DateTime.Now.ToUniversalTime();
             // The "O" format with the invariant culture gives an ISO 8601 round-trip timestamp
             // that does not depend on the user's locale.
-            string strTime = dateTime.ToUniversalTime().ToString("O", System.Globalization.CultureInfo.InvariantCulture);  // format "O"
+            string strTime = DateTime.Now.ToUniversalTime().ToString("O", System.Globalization.CultureInfo.InvariantCulture);
             cmd = new CommandPacket();
             // Each step returns false as soon as its status is nonzero, so a partly filled command
             // is never used.
@@ -456,7 +452,7 @@ namespace WebAuthentication
 
         private void buttonVerify_Click(object sender, EventArgs e)
         {
-            int createKeyStatus = 0;
+            int verifyStatus = 0;
             CommandPacket cmd;
             RSA_PublicKey applicationPublicKey;
             RSA_SignedCommand signedCmd = new RSA_SignedCommand();
@@ -469,10 +465,10 @@ namespace WebAuthentication
                 MessageBox.Show("Internal parameters error", "Verification", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            createKeyStatus = BELVAFENAuthenticator.IdentityVerification(ref cmd, info, ref signedCmd);
-            if (createKeyStatus != 0)
+            verifyStatus = BELVAFENAuthenticator.IdentityVerification(ref cmd, info, ref signedCmd);
+            if (verifyStatus != 0)
             {
-                MessageBox.Show("Verification error." + "\n" + GetAuthenticatorError(createKeyStatus), "Verification", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("Verification error." + "\n" + GetAuthenticatorError(verifyStatus), "Verification", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             MessageBox.Show("User verified", "Verification", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -480,7 +476,7 @@ namespace WebAuthentication
 
         private void buttonDelete_Click(object sender, EventArgs e)
         {
-            int createKeyStatus;
+            int deleteStatus;
             CommandPacket cmd;
             RSA_PublicKey applicationPublicKey;
 
@@ -492,10 +488,10 @@ namespace WebAuthentication
                 MessageBox.Show("Internal parameters error", "Delete", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            createKeyStatus = BELVAFENAuthenticator.DeleteUser(ref cmd, info);
-            if (createKeyStatus != 0)
+            deleteStatus = BELVAFENAuthenticator.DeleteUser(ref cmd, info);
+            if (deleteStatus != 0)
             {
-                MessageBox.Show("TestUser account not deleted" + "\n" + GetAuthenticatorError(createKeyStatus), "Delete", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show("TestUser account not deleted" + "\n" + GetAuthenticatorError(deleteStatus), "Delete", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
             SetPanelTestButtons(false);
