@@ -48,11 +48,11 @@ namespace WebAuthentication
             for (int i = 0; i < numUserAccounts; i++)
             {
                 int info = 0;
-                System.Text.StringBuilder sname = new StringBuilder(64);
-                System.Text.StringBuilder sserver = new StringBuilder(255);
-                // The capacities passed here must match the StringBuilder capacities above (64 and
-                // 255), so the native call never writes past them.
-                if (BELVAFENAuthenticator.GetAccountInfo(i, sname, 64, sserver, 255, ref info) == 0)
+                System.Text.StringBuilder sname = new StringBuilder(CommandPacket.UserSize);
+                System.Text.StringBuilder sserver = new StringBuilder(CommandPacket.ApplicationSize);
+                // The capacities passed here must match the StringBuilder capacities above, so the
+                // native call never writes past them.
+                if (BELVAFENAuthenticator.GetAccountInfo(i, sname, CommandPacket.UserSize, sserver, CommandPacket.ApplicationSize, ref info) == 0)
                 {
                     // Image index 0 is the form icon that CreateMyListView adds to both image
                     // lists.
@@ -362,9 +362,9 @@ namespace WebAuthentication
                     for (int i = 0; (i < numUserAccount) && !found; i++)
                     {
                         int info = 0;
-                        System.Text.StringBuilder sname = new StringBuilder(64);
-                        System.Text.StringBuilder sserver = new StringBuilder(255);
-                        if (BELVAFENAuthenticator.GetAccountInfo(i, sname, 64, sserver, 255, ref info) == 0)
+                        System.Text.StringBuilder sname = new StringBuilder(CommandPacket.UserSize);
+                        System.Text.StringBuilder sserver = new StringBuilder(CommandPacket.ApplicationSize);
+                        if (BELVAFENAuthenticator.GetAccountInfo(i, sname, CommandPacket.UserSize, sserver, CommandPacket.ApplicationSize, ref info) == 0)
                         {
                             // These two strings must match the server and username that
                             // CreateNewCommand puts into every test command, or the test user is

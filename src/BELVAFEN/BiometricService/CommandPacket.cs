@@ -12,7 +12,7 @@ namespace BELVAFEN.BiometricService
     {
         public const int MaxChallenge = 64;
         public const int TimeSize = 64;
-        // The same capacities as the account info buffers of FormMain (64 and 255).
+        // Also the capacities of the account info buffers of FormMain.
         public const int UserSize = 64;
         public const int ApplicationSize = 255;
 
