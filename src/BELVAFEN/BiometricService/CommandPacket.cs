@@ -12,7 +12,7 @@ namespace BELVAFEN.BiometricService
     {
         public const int MaxChallenge = 64;
         public const int TimeSize = 64;
-        // Also the capacities of the account info buffers of FormMain.
+        // Also the capacities of the account info buffers of FormMain and of the search's user ID.
         public const int UserSize = 64;
         public const int ApplicationSize = 255;
 

@@ -66,7 +66,7 @@ namespace BELVAFEN.BiometricService.Controllers
         {
             // The user ID buffer's capacity, passed to GetNext as well, so a longer user ID does
             // not fit in one entry.
-            const int maxUserIDLength = 64;   //max length of a user ID
+            const int maxUserIDLength = CommandPacket.UserSize;   //max length of a user ID
 
 
             //check the signature packet and copy all data into the command packet structure for the library API
